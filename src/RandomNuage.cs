@@ -4,14 +4,14 @@ using UnityEngine;
 public class RandomNuage : MonoBehaviour
 {
     [SerializeField] private Sprite[] clouds;
-    private SpriteRenderer sprite;
+    private SpriteRenderer spriteRenderer;
     // Start is called before the first frame update
     void Start()
     {
-        sprite = GetComponent<SpriteRenderer>();
+        spriteRenderer = GetComponent<SpriteRenderer>();
         // Also runs in edit mode, so a new random sprite is picked whenever Start runs; clouds
         // must not be empty.
-        sprite.sprite = clouds[UnityEngine.Random.Range(0, clouds.Length)];
+        spriteRenderer.sprite = clouds[UnityEngine.Random.Range(0, clouds.Length)];
     }
 
 }
