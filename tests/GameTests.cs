@@ -1,4 +1,4 @@
-// One test a job of ../shared/JOBS.md, each playing example/'s scenes, then the rules they rest on.
+// One test for each thing the game does, each playing example/'s scenes, then the rules they rest on.
 using System;
 using System.Diagnostics;
 using System.IO;
